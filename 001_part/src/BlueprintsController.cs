@@ -30,7 +30,7 @@ public class BlueprintsController : MonoBehaviour {
         nItems = Mathf.Min(all_items.Count, nItems);
 
         for (int i = all_items.Count - 1; i >= 0; i--) {
-            if (all_items[i].minLevel > DifficultyController.CURRENT_DIFFICULTY) {
+            if (all_items[i].minLevel > DifficultyController.CURRENT_DIFFICULTY + 1) {
                 all_items.RemoveAt(i);
             }
         }

@@ -56,11 +56,3 @@ public class ItemsController : MonoBehaviour
 		}
 	}
 }
-
-public class Match
-{
-	public Item i1;
-	public Item i2;
-	public Connector c1;
-	public Connector c2;
-}
