@@ -1,7 +1,7 @@
-// Stand-in for the Unity engine (UnityEngine), not the engine itself: a plain host that lets the
-// game's scripts run. It keeps the objects of the scenes, calls Awake, Start, Update and Invoke as
-// the engine does, places transforms in 2D (every rotation is about z) and draws nothing. Engine is
-// the host's side: a host program registers the scenes, runs the frames and shows the state.
+// Stand-in for the game engine (namespace UnityEngine), not the engine itself: a plain host that
+// lets the game's scripts run. It keeps the objects of the scenes, calls Awake, Start, Update and
+// Invoke as the engine does, places transforms in 2D (every rotation is about z) and draws nothing.
+// Engine is the host's side: a host program registers the scenes, runs the frames and shows them.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -83,7 +83,7 @@ public class GameTests {
         ScoreChecker.CURRENT_SCORE = 50;
         DifficultyController.CURRENT_DIFFICULTY = 3;
         Assert.Contains("sound door", Do("click Play"));
-        Assert.Equal(0, ScoreChecker.CURRENT_SCORE + DifficultyController.CURRENT_DIFFICULTY);
+        Assert.Equal((0, 0), (ScoreChecker.CURRENT_SCORE, DifficultyController.CURRENT_DIFFICULTY));
         Assert.DoesNotContain("sound door", Do("click Play"));
         Do("wait 0.4");
         Assert.Equal("Title", Application.loadedLevelName);
@@ -235,6 +235,17 @@ public class GameTests {
         Assert.Equal(0, DifficultyController.CURRENT_DIFFICULTY);
         Do("wait 0.8");
         Assert.Equal(("Game", "Level: 2"), (Application.loadedLevelName, Text("Level")));
+    }
+
+    [Fact]
+    public void ABlueprintMatchesAJoinOfItsTwoPartsInEitherOrder() {
+        PlayTo(2);
+        var (a, b, c) = (Pool()[0], Pool()[1], Built()[0]);
+        var blueprint = new GameObject("blueprint").AddComponent<Blueprint>();
+        blueprint.match = new Match { i1 = a, i2 = b };
+        Assert.True(blueprint.CheckMatchingItems(new Match { i1 = b, i2 = a }));
+        Assert.True(blueprint.CheckMatchingItems(new Match { i1 = a, i2 = b }));
+        Assert.False(blueprint.CheckMatchingItems(new Match { i1 = a, i2 = c }));
     }
 
     [Fact]
