@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace DG.Tweening {
-    public enum Ease { Unset, Linear, OutQuad, OutCubic, InOutBack, OutBounce, InBounce }
+    public enum Ease { Linear, OutQuad, OutCubic, InOutBack, OutBounce, InBounce }
 
     public enum LoopType { Restart, Yoyo }
 

@@ -472,12 +472,9 @@ namespace UnityEngine {
 
     public class AudioSource : Behaviour {
         public bool mute;
-        public bool isPlaying;
 
-        public void Play() {
-            isPlaying = true;
-            Engine.played.Add(this);
-        }
+        // Nothing is heard: the host shows what was played.
+        public void Play() => Engine.played.Add(this);
     }
 
     public class ParticleSystem : Component {
