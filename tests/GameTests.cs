@@ -28,6 +28,13 @@ public class GameTests {
         Do("wait 0.07");
     }
 
+    // As PlayTo, once the parts have flown in: the starting part and the first part in the pool.
+    static (Item start, Item part) Settled(int level) {
+        PlayTo(level);
+        Do("wait 2");
+        return (Built()[0], Pool()[0]);
+    }
+
     static float Angle(Vector3 v) => MathF.Atan2(v.y, v.x) * 180 / MathF.PI;
 
     // Turns the part so that a free connector of it faces a free opposite one of the target, then
@@ -146,10 +153,7 @@ public class GameTests {
 
     [Fact]
     public void DroppingAPartOnAFacingConnectorJoinsIt() {
-        PlayTo(1);
-        Do("wait 2");
-        var start = Built()[0];
-        var part = Pool()[0];
+        var (start, part) = Settled(1);
         Assert.Contains("sound drop", Do($"drag {part.name} 1000 -1000"));
         Assert.Equal((300f, -250f), (part.transform.position.x, part.transform.position.y));
         var fixedAt = (start.transform.position, start.transform.localEulerAngles);
@@ -167,9 +171,7 @@ public class GameTests {
 
     [Fact]
     public void RotatingAPartTurnsItAndTestsItsJoins() {
-        PlayTo(1);
-        Do("wait 2");
-        var part = Pool()[0];
+        var (_, part) = Settled(1);
         float before = part.transform.localEulerAngles.z;
         Assert.Contains("sound drop", Do($"rotate {part.name} 90"));
         Assert.Equal((before + 90) % 360, part.transform.localEulerAngles.z, 2);
@@ -177,10 +179,8 @@ public class GameTests {
 
     [Fact]
     public void PickingUpABuiltPartDetachesWhatHangsFromIt() {
-        PlayTo(2);
-        Do("wait 2");
-        var start = Built()[0];
-        var (part, next) = (Pool()[0], Pool()[1]);
+        var (start, part) = Settled(2);
+        var next = Pool()[1];
         Join(part, start);
         Join(next, part);
         Assert.Equal(3, ItemsController.instance.placedItems.Count);
@@ -192,11 +192,9 @@ public class GameTests {
 
     [Fact]
     public void TheWeaponIsNamedAfterItsParts() {
-        PlayTo(1);
-        Do("wait 2");
-        var start = Built()[0];
+        var (start, part) = Settled(1);
         Assert.Equal(start.itemName, Text("WeaponName"));
-        Join(Pool()[0], start);
+        Join(part, start);
         Assert.Equal(start.itemName == "Hilt" ? "Hiocket" : "Rochilt", Text("WeaponName"));
     }
 
@@ -210,10 +208,7 @@ public class GameTests {
 
     [Fact]
     public void FinishScoresOnceAndMovesToTheNextLevel() {
-        PlayTo(1);
-        Do("wait 2");
-        var start = Built()[0];
-        var part = Pool()[0];
+        var (start, part) = Settled(1);
         Join(part, start);
         var (hilt, rocket) = start is ShootingItem ? (part, start) : (start, part);
         var throwTo = rocket.transform.position + rocket.transform.right * 400;
@@ -269,8 +264,7 @@ public class GameTests {
 
     [Fact]
     public void TheLastLevelEndsWithTheWeaponOnShow() {
-        PlayTo(6);
-        Do("wait 2");
+        Settled(6);
         var weapon = GameObject.Find("BuiltObject");
         Do("click Finish");
         Do("wait 3");
