@@ -60,7 +60,7 @@ static class Scenes {
         Go("Items").AddComponent<ItemsController>();
         var blueprints = Go("Blueprints").AddComponent<BlueprintsController>();
         blueprints.blueprintsPivot = Go("BlueprintsPivot", 150, 250).transform;
-        blueprints.blueprintSpawnRect = new Rect(0, 0, 100, 200);
+        blueprints.blueprintSpawnRect = new Rect(100, -200, 100, 200);
         var template = Go("Blueprint", 0, 0, blueprints.transform);
         template.SetActive(false);
         var blueprint = template.AddComponent<Blueprint>();

@@ -149,6 +149,11 @@ public class GameTests {
             Assert.Equal((level + 1) / 2, blueprints.Length);
             Assert.All(blueprints, b => Assert.True(shown.Contains(b.item1) && shown.Contains(b.item2) && b.item1.maleConnectors.Contains(b.match.c1) && b.item2.femaleConnectors.Contains(b.match.c2)));
         }
+        // Fewer parts fit the level than it allows: those that fit are chosen.
+        PlayTo(2);
+        var parts = Pool().Append(Built()[0]).ToList();
+        parts[0].minLevel = 3;
+        Assert.Equal(2, BlueprintsController.instance.ChooseItems(parts).Count);
     }
 
     [Fact]
@@ -293,7 +298,7 @@ public class GameTests {
         var probe = new GameObject("probe").transform;
         probe.position = grid.transform.position + new Vector3(30, 10);
         grid.Drop(probe);
-        Assert.Equal(grid.transform.position + new Vector3(50, 50), probe.position);
+        Assert.Equal(grid.transform.position + new Vector3(25, 25), probe.position);
     }
 
     [Fact]

@@ -27,13 +27,13 @@ public class BlueprintsController : MonoBehaviour {
 
     public List<Item> ChooseItems(List<Item> all_items) {
         int nItems = DifficultyController.instance.MaxItems;
-        nItems = Mathf.Min(all_items.Count, nItems);
 
         for (int i = all_items.Count - 1; i >= 0; i--) {
             if (all_items[i].minLevel > DifficultyController.CURRENT_DIFFICULTY + 1) {
                 all_items.RemoveAt(i);
             }
         }
+        nItems = Mathf.Min(all_items.Count, nItems);
 
         int safetyLoop = 0;
         List<Item> chosenItems = new List<Item>();
@@ -246,8 +246,8 @@ public class BlueprintsController : MonoBehaviour {
         go.SetActive(true);
         go.transform.SetParent(blueprintsPivot, false);
         go.transform.localPosition = new Vector3(
-            blueprintSpawnRect.xMax + blueprintSpawnRect.width * Random.value,
-            blueprintSpawnRect.yMin - blueprintSpawnRect.height * Random.value
+            blueprintSpawnRect.xMin + blueprintSpawnRect.width * Random.value,
+            blueprintSpawnRect.yMin + blueprintSpawnRect.height * Random.value
         );
         go.transform.Rotate(0, 0, Random.Range(-45f, 45f));
 

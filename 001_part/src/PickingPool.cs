@@ -61,6 +61,11 @@ public class PickingPool : MonoBehaviour
 
 	void Start()
 	{
+		if( items == null )
+		{
+			return;
+		}
+
 		// Item 0 becomes the fixed starting part.
 		items[0].transform.SetParent(GameObject.Find("BuiltObject").transform, false);
 		items[0].transform.localPosition = Vector3.zero;

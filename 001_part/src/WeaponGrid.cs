@@ -42,7 +42,7 @@ public class WeaponGrid : MonoBehaviour
 
 				if (tr.position.x > xx - span / 2 && tr.position.x < xx + span / 2 && tr.position.y > yy - span / 2 && tr.position.y < yy + span / 2)
 				{
-					tr.position = new Vector3(xx+span/2, yy+span/2);
+					tr.position = new Vector3(xx, yy);
 					// Leaves only the row loop. The column loop keeps running.
 					break;
 				}
