@@ -136,15 +136,15 @@ namespace DG.Tweening {
     }
 
     public static class ShortcutExtensions {
-        public static Tween DOMove(this Transform t, Vector3 to, float duration) {
+        // Moves the value that get reads and set writes from where it is at the start towards to.
+        static Tween To(Transform t, Func<Vector3> get, Action<Vector3> set, Vector3 to, float duration) {
             var from = Vector3.zero;
-            return new Tween(t, duration) { begin = () => from = t.position, apply = f => t.position = from + (to - from) * f };
+            return new Tween(t, duration) { begin = () => from = get(), apply = f => set(from + (to - from) * f) };
         }
 
-        public static Tween DOLocalMove(this Transform t, Vector3 to, float duration) {
-            var from = Vector3.zero;
-            return new Tween(t, duration) { begin = () => from = t.localPosition, apply = f => t.localPosition = from + (to - from) * f };
-        }
+        public static Tween DOMove(this Transform t, Vector3 to, float duration) => To(t, () => t.position, v => t.position = v, to, duration);
+
+        public static Tween DOLocalMove(this Transform t, Vector3 to, float duration) => To(t, () => t.localPosition, v => t.localPosition = v, to, duration);
 
         // Turns about z the shorter way round.
         public static Tween DORotate(this Transform t, Vector3 to, float duration) {
@@ -158,10 +158,7 @@ namespace DG.Tweening {
             };
         }
 
-        public static Tween DOScale(this Transform t, Vector3 to, float duration) {
-            var from = Vector3.zero;
-            return new Tween(t, duration) { begin = () => from = t.localScale, apply = f => t.localScale = from + (to - from) * f };
-        }
+        public static Tween DOScale(this Transform t, Vector3 to, float duration) => To(t, () => t.localScale, v => t.localScale = v, to, duration);
 
         // Swings vibrato times about the start scale towards punch, dying out; elasticity scales the
         // swings back past the start.
