@@ -465,8 +465,6 @@ namespace UnityEngine {
         // The one camera, at the origin, showing the world 1:1.
         public static Camera main { get; } = new Camera();
 
-        public float orthographicSize = Screen.height / 2;
-
         public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, p.z);
     }
 

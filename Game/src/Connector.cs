@@ -59,13 +59,13 @@ public class Connector : MonoBehaviour {
         float distTolerance = DISTANCE_TOLERANCE * DISTANCE_TOLERANCE;
         var dot = Vector3.Dot(c1.Direction, c2.Direction);
 
-        var ppp1 = c1.transform.position;
-        ppp1.z = 0;
+        var pos1 = c1.transform.position;
+        pos1.z = 0;
 
-        var ppp2 = c2.transform.position;
-        ppp2.z = 0;
+        var pos2 = c2.transform.position;
+        pos2.z = 0;
 
-        float dist2 = (ppp1 - ppp2).sqrMagnitude;
+        float dist2 = (pos1 - pos2).sqrMagnitude;
 
         if (dot <= -CONNECTION_DOT_TOLERANCE && dist2 <= distTolerance) {
             c1.connected = true;

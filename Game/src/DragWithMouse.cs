@@ -32,13 +32,10 @@ public class DragWithMouse : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 			return;
 		}
 
-        float heightRatio = Camera.main.orthographicSize / (Screen.height * .5f);
-
         var mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         mousePos.z = 0;
 
-        var pos = transform.position;
-        pos = mousePos + startLocalPos;
+        var pos = mousePos + startLocalPos;
 
         pos.z = 0;
 

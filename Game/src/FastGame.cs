@@ -1,9 +1,6 @@
 using UnityEngine;
 
 public class FastGame : MonoBehaviour {
-    public FastGame() {
-    }
-
     // Update is called once per frame
     private void Update() {
         if (Input.GetKeyDown("1")) {

@@ -45,8 +45,7 @@ public class RotateWithMouse : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 		var vO = inputPos;
 		vO.z = 0;
 		
-		var diffR = ( vNear - vO ).normalized;
-		return diffR;
+		return ( vNear - vO ).normalized;
 	}
 	
     public void OnDrag (PointerEventData eventData)

@@ -62,7 +62,7 @@ public class ScoreChecker : MonoBehaviour
 
 
 		// time
-		score += (int)(GameObject.FindObjectOfType<TimeCounter>().elapsedTime * pointsPerTime / (1f * secondsPerTime));
+		score += (int)(GameObject.FindObjectOfType<TimeCounter>().elapsedTime * pointsPerTime / secondsPerTime);
 
 		CURRENT_SCORE += score;
 

@@ -17,7 +17,7 @@ public class WeaponGrid : MonoBehaviour
 				// -225 to 225.
 				float xx = (i - (nHorizontal / 2) + 0.5f) * span;
 				float yy = (j - (nVertical / 2) + 0.5f) * span;
-				var go = Instantiate(pivotPrefabGo) as GameObject;
+				var go = Instantiate(pivotPrefabGo);
 				go.transform.SetParent(transform, false);
 				go.transform.localPosition = new Vector3(xx, yy);
 			}
