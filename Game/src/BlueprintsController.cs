@@ -95,7 +95,7 @@ public class BlueprintsController : MonoBehaviour {
 
                 int safetyLoop3 = 0;
                 var available_matches_list = new List<Match>(available_matches);
-                bool allMatchesInvalid = true;
+                bool matchFound = true;
                 while (true) {
                     match = available_matches_list[Random.Range(0, available_matches_list.Count)];
                     available_matches_list.Remove(match);
@@ -104,16 +104,16 @@ public class BlueprintsController : MonoBehaviour {
                         break;
                     }
                     if (available_matches_list.Count == 0) {
-                        allMatchesInvalid = false;
+                        matchFound = false;
                         break;
                     }
                     safetyLoop3++;
                     if (safetyLoop3 >= 100) {
-                        allMatchesInvalid = false;
+                        matchFound = false;
                         break;
                     }
                 }
-                if (!allMatchesInvalid) {
+                if (!matchFound) {
                     nextItemSafety++;
                     if (nextItemSafety >= 10) {
                         break;
